@@ -12,7 +12,7 @@ namespace CrownColors.Tests
 
 			Assert.False(Plugin.PlayerCrown.Value);
 			Assert.True(Plugin.ScoreBarCrown.Value);
-			string file = File.ReadAllText(ConfigPath);
+			string file = File.ReadAllText(Match.ConfigPath);
 			Assert.Contains("PlayerCrown = false", file);
 			Assert.Contains("ScoreBarCrown = true", file);
 			Assert.DoesNotContain("OldCrown", file);
