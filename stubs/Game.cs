@@ -42,3 +42,8 @@ public class GameManager : MonoBehaviour
 		Instance = this;
 	}
 }
+
+// The game's private bot input device, known to the pack by its type name.
+public class BotDevice : InControl.InputDevice
+{
+}
