@@ -309,14 +309,6 @@ namespace UnityEngine
 		public float z;
 		public float w;
 		public float sqrMagnitude => x * x + y * y + z * z + w * w;
-
-		public Vector4(float x, float y, float z, float w)
-		{
-			this.x = x;
-			this.y = y;
-			this.z = z;
-			this.w = w;
-		}
 	}
 
 	public static class Mathf
