@@ -10,7 +10,7 @@ namespace CrownColors.Tests
 	public abstract class World : IDisposable
 	{
 		// Loads the plug-in as the loader does, over a config file holding this text (none for null).
-		protected static Plugin Load(string cfg = null)
+		protected static void Load(string cfg = null)
 		{
 			Directory.CreateDirectory(Path.GetDirectoryName(Match.ConfigPath));
 			File.Delete(Match.ConfigPath);
@@ -18,7 +18,7 @@ namespace CrownColors.Tests
 			{
 				File.WriteAllText(Match.ConfigPath, cfg);
 			}
-			return new GameObject("BepInEx_Manager").AddComponent<Plugin>();
+			new GameObject("BepInEx_Manager").AddComponent<Plugin>();
 		}
 
 		public void Dispose() => Engine.Reset();
