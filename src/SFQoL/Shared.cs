@@ -388,18 +388,18 @@ namespace SFQoL
 			if (c != null)
 			{
 				SpriteRenderer body = c.GetComponentInChildren<SpriteRenderer>();
-				SetColorWhenDamaged n = body != null ? body.GetComponent<SetColorWhenDamaged>() : null;
-				if (n == null)
+				SetColorWhenDamaged damage = body != null ? body.GetComponent<SetColorWhenDamaged>() : null;
+				if (damage == null)
 				{
-					n = c.GetComponentInChildren<SetColorWhenDamaged>(true);
+					damage = c.GetComponentInChildren<SetColorWhenDamaged>(true);
 				}
 				// The damage script's start colour is taken first; a zero alpha there means it is
 				// unset, and the slot colour is used instead.
-				if (n != null && n.startColor.a > 0f)
+				if (damage != null && damage.startColor.a > 0f)
 				{
-					Color k = n.startColor;
-					k.a = 1f;
-					return k;
+					Color color = damage.startColor;
+					color.a = 1f;
+					return color;
 				}
 				ControllerHandler h = ControllerHandler.Instance;
 				if (h != null && h.colors != null && c.playerID >= 0 && c.playerID < h.colors.Length && h.colors[c.playerID] != null)
@@ -417,9 +417,9 @@ namespace SFQoL
 			ControllerHandler h = ControllerHandler.Instance;
 			if (h != null && h.colors != null && id >= 0 && id < h.colors.Length && h.colors[id] != null)
 			{
-				Color k = h.colors[id].color;
-				k.a = 1f;
-				return k;
+				Color color = h.colors[id].color;
+				color.a = 1f;
+				return color;
 			}
 			return Color.white;
 		}
