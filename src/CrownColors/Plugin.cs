@@ -86,7 +86,6 @@ namespace CrownColors
 			if (Plugin.PlayerCrown.Value && owner != null)
 			{
 				Color c = SFQoL.Ui.PlayerColor(owner);
-				// Each part keeps its own alpha.
 				for (int i = 0; i < parts.Length; i++)
 				{
 					if (parts[i] != null)
