@@ -442,7 +442,7 @@ namespace SFQoL
 			return c;
 		}
 
-		// Palette lifted from the game's on-round UI: the panel with its lighter top strip, the
+		// Palette lifted from the game's on-round UI: the panel with its darker top strip, the
 		// item wells inside it, and the mid-grey the game uses for its own labels.
 		public static readonly Color Panel = new Color(0.176f, 0.176f, 0.176f);
 		public static readonly Color Strip = new Color(0.147f, 0.147f, 0.147f);
